@@ -105,6 +105,18 @@ namespace syvidor
         }
 
     }
+    class GVCHolder
+    {
+        public int GateID;
+        public int LaneID;
+        public int Count;
+        public GVCHolder(int gateID, int laneID, int count)
+        {
+            this.GateID = gateID;
+            this.LaneID = laneID;
+            this.Count = count;
+        }
+    }
     class SplitColumnData
     {
         public int count;
