@@ -61,7 +61,7 @@ namespace R3
 
 			if (profile.dispdec > 0)
 			{
-				OutputText = OutputText + "." + ts.ToString(new string('f', profile.dispdec));
+				OutputText = OutputText + "." + ts.ToString("fff").Substring(0, profile.dispdec);
 			}
 
 			if (profile.countdown)
