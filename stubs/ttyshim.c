@@ -6,7 +6,7 @@
  * answered ENOTTY; every other call goes to the real ioctl unchanged.
  * Mono's SerialPort.ReadExisting also differs from .NET's: with nothing pending (FIONREAD 0) it polls
  * for ReadTimeout and throws a TimeoutException instead of giving "". So after FIONREAD answers 0 on
- * a descriptor, the next poll of that descriptor alone returns at once, and the read of 0 bytes that
+ * a terminal, the next poll of that descriptor alone returns at once, and the read of 0 bytes that
  * follows gives "".
  * Build: gcc -shared -fPIC -o stubs/ttyshim.so stubs/ttyshim.c -ldl
  */
@@ -16,6 +16,7 @@
 #include <poll.h>
 #include <stdarg.h>
 #include <sys/ioctl.h>
+#include <unistd.h>
 #include <linux/serial.h>
 
 static int lines = TIOCM_DTR | TIOCM_RTS;
@@ -35,7 +36,7 @@ int ioctl(int fd, unsigned long request, ...)
 	if (!real_ioctl)
 		real_ioctl = (int (*)(int, unsigned long, void *))dlsym(RTLD_NEXT, "ioctl");
 	rc = real_ioctl(fd, request, arg);
-	if (request == FIONREAD && rc == 0 && fd >= 0 && fd < (int)sizeof(nothing_pending))
+	if (request == FIONREAD && rc == 0 && fd >= 0 && fd < (int)sizeof(nothing_pending) && isatty(fd))
 		nothing_pending[fd] = *(int *)arg == 0;
 	if (rc != -1 || errno != ENOTTY)
 		return rc;

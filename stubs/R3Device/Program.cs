@@ -53,6 +53,7 @@ namespace R3Device
 				Console.Error.WriteLine("cannot link " + args[0] + ": errno " + Marshal.GetLastWin32Error());
 				return 1;
 			}
+			Console.OutputEncoding = new UTF8Encoding(false);
 			Console.WriteLine("R3 timer stand-in on " + args[0] + " -> " + slaveName);
 
 			var device = new R3Device();
