@@ -32,7 +32,7 @@ namespace syvidor
                 // Per result, counts how often each gate/lane pair occurs; the key packs lane
                 // above gate, e.g. gate 3 lane 2 gives 515, so lanes stay apart as long as gate
                 // IDs are below 256.
-                gvchList.AddRange(r3r.Splits.GroupBy(x => x.GateID + x.LaneID * 256).Select(g => new GVCHolder(g.First().GateID, 0, g.Count())));
+                gvchList.AddRange(r3r.Splits.GroupBy(x => x.GateID + x.LaneID * 256).Select(g => new GVCHolder(g.First().GateID, g.First().LaneID, g.Count())));
             }
 
             var splitColumnData = new List<SplitColumnData>();

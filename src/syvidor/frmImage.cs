@@ -46,7 +46,7 @@ namespace syvidor
                 {
                     // Image.FromFile keeps each file locked while its image is alive.
                     Image img = Image.FromFile(path2);
-                    string name =path2.Split('\\').Last();
+                    string name =Path.GetFileName(path2);
                     img.Tag = name;
                     // A file named "default" before its first dot becomes the default view instead
                     // of a symbol.

@@ -53,12 +53,13 @@ namespace syvidor.Tests
     public class SymbolTests
     {
         [Fact]
-        public void SymbolWindowLoadsTheImagesOfTheSymbolsFolder()
+        public void SymbolWindowLoadsTheImagesOfTheSymbolsFolderWithTheDefaultApart()
         {
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(folder, "Symbols"));
             using (var bitmap = new Bitmap(8, 8))
             {
+                bitmap.Save(Path.Combine(folder, "Symbols", "default.png"), ImageFormat.Png);
                 bitmap.Save(Path.Combine(folder, "Symbols", "a.png"), ImageFormat.Png);
                 bitmap.Save(Path.Combine(folder, "Symbols", "b.bmp"), ImageFormat.Bmp);
             }
@@ -70,7 +71,7 @@ namespace syvidor.Tests
                 using (var window = new frmImage(""))
                 {
                     var symbols = window.getSymbols();
-                    Assert.Equal(2, symbols.Count);
+                    Assert.Equal(new[] { "a.png", "b.bmp" }, symbols.Select(s => (string)s.Tag).OrderBy(n => n));
                     Assert.Equal(1, window.nextIndex());
                     Assert.Equal(0, window.nextIndex());
                     var second = symbols[1];

@@ -103,5 +103,24 @@ namespace syvidor.Tests
             }
             File.Delete(file);
         }
+
+        [Fact]
+        public void ExportKeepsSplitsOfEveryLaneInTheirOwnColumns()
+        {
+            var result = new R3Result(31, new r3Profile(), R3ResultState.Running, TimeSpan.Zero, new[] { 0, 0 });
+            result.Splits = new[] { new R3PGate("1000,3,0"), new R3PGate("1500,3,1"), new R3PGate("2000,3,1") };
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsx");
+            R3Export.SaveToExcel(new List<R3Result> { result }, file);
+
+            using (var workbook = new XLWorkbook(file))
+            {
+                var sheet = workbook.Worksheet("R3 Results");
+                var headers = sheet.Row(5).CellsUsed().Select(c => c.GetString()).ToList();
+                Assert.Equal(new[] { "Split D (0) [1]", "Split D (1) [1]", "Split D (1) [2]" }, headers.Skip(6));
+                Assert.Equal(TimeSpan.FromMilliseconds(1500), time(sheet.Cell(6, 8)));
+                Assert.Equal(TimeSpan.FromMilliseconds(2000), time(sheet.Cell(6, 9)));
+            }
+            File.Delete(file);
+        }
     }
 }
