@@ -157,11 +157,13 @@ namespace syvidor
 
         private void mnuConfigRead_Click(object sender, EventArgs e)
         {
-            run(() =>
-            {
-                R3Intf.Instance.reloadConfig();
-                showConfig(R3Intf.Instance.Config);
-            });
+            run(readConfig);
+        }
+
+        private void readConfig()
+        {
+            R3Intf.Instance.reloadConfig();
+            showConfig(R3Intf.Instance.Config);
         }
 
         private void mnuConfigWrite_Click(object sender, EventArgs e)
@@ -172,8 +174,7 @@ namespace syvidor
             run(() =>
             {
                 R3Intf.Instance.ProtocolWrapper.EEPROMContent = config.toBinary();
-                R3Intf.Instance.reloadConfig();
-                showConfig(R3Intf.Instance.Config);
+                readConfig();
             });
         }
 
