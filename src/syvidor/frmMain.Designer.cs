@@ -292,9 +292,12 @@ namespace syvidor
             this.tabResults.Text = "Results";
             // lbResults
             this.lbResults.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.lbResults.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
             this.lbResults.Name = "lbResults";
             this.lbResults.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
             this.lbResults.TabIndex = 0;
+            this.lbResults.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.lbResults_DrawItem);
+            this.lbResults.MeasureItem += new System.Windows.Forms.MeasureItemEventHandler(this.lbResults_MeasureItem);
             // tabDisplays
             this.tabDisplays.Controls.Add(this.txtDisplay);
             this.tabDisplays.Controls.Add(this.numDisplay);

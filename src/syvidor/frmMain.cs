@@ -3,6 +3,7 @@ using syvidor.Properties;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -153,6 +154,23 @@ namespace syvidor
             int i = lbResults.Items.IndexOf(result);
             if (i >= 0)
                 lbResults.Items[i] = result;
+            // Measures the items again, which setting one does not do under Mono.
+            lbResults.Refresh();
+        }
+
+        // Each result shows whole: its line, then each split on a line of its own.
+        private void lbResults_MeasureItem(object sender, MeasureItemEventArgs e)
+        {
+            e.ItemHeight = (int)Math.Ceiling(e.Graphics.MeasureString(lbResults.Items[e.Index].ToString().TrimEnd(), lbResults.Font).Height);
+        }
+
+        private void lbResults_DrawItem(object sender, DrawItemEventArgs e)
+        {
+            e.DrawBackground();
+            if (e.Index >= 0)
+                using (var brush = new SolidBrush(e.ForeColor))
+                    e.Graphics.DrawString(lbResults.Items[e.Index].ToString(), e.Font, brush, e.Bounds);
+            e.DrawFocusRectangle();
         }
 
         private void mnuConfigRead_Click(object sender, EventArgs e)

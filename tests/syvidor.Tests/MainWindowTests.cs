@@ -51,6 +51,33 @@ namespace syvidor.Tests
         }
 
         [Fact]
+        public void ResultsListShowsALiveRunWithEachSplitOnALineUnderIt()
+        {
+            timer.Act(new R3PReset(0));
+            using (var form = new frmMain())
+            {
+                // Under Mono the list measures its items only once it has a handle.
+                var handle = form.lbResults.Handle;
+                timer.Act(new R3PStart(0));
+                form.followRun();
+                int line = form.lbResults.GetItemHeight(0);
+
+                timer.Act(new R3PSplit(0) { SplitID = 3 });
+                form.followRun();
+                timer.Act(new R3PSplit(0) { SplitID = 5 });
+                form.followRun();
+                Assert.Equal(3 * line, form.lbResults.GetItemHeight(0));
+
+                form.lbResults.SelectedIndex = 0;
+                timer.Act(new R3PStop(0));
+                form.followRun();
+                Assert.Equal(R3ResultState.Finished, ((R3Result)form.lbResults.Items[0]).state);
+                Assert.Equal(3 * line, form.lbResults.GetItemHeight(0));
+                Assert.True(form.lbResults.GetSelected(0));
+            }
+        }
+
+        [Fact]
         public void CopyPutsTheSelectedOrAllResultsInTheChosenFormatOnTheClipboard()
         {
             var profile = new r3Profile { display = 0, dispdec = 1 };
