@@ -134,7 +134,7 @@ namespace syvidor
                     splitsChange = status.SplitsChangeEvidence;
                     liveResult.Splits = timer.Gates.ToArray();
                     liveResult.Counters = status.Counters;
-                    showResult(liveResult);
+                    lbResults.Refresh();
                 }
             }
             else if (liveResult != null)
@@ -142,23 +142,15 @@ namespace syvidor
                 liveResult.Splits = timer.Gates.ToArray();
                 liveResult.Counters = status.Counters;
                 liveResult.FinishMeasurement(timer.TickStop - timer.TickStart, Settings.Default.WatchRID ? status.RaceID : liveResult.id);
-                showResult(liveResult);
+                lbResults.Refresh();
                 if (Settings.Default.AutoCopy)
                     copy(new[] { liveResult });
                 liveResult = null;
             }
         }
 
-        private void showResult(R3Result result)
-        {
-            int i = lbResults.Items.IndexOf(result);
-            if (i >= 0)
-                lbResults.Items[i] = result;
-            // Measures the items again, which setting one does not do under Mono.
-            lbResults.Refresh();
-        }
-
-        // Each result shows whole: its line, then each split on a line of its own.
+        // Each result shows whole: its line, then each split on a line of its own. Refresh measures
+        // the items again as a live run changes; setting an item again does not under Mono.
         private void lbResults_MeasureItem(object sender, MeasureItemEventArgs e)
         {
             e.ItemHeight = (int)Math.Ceiling(e.Graphics.MeasureString(lbResults.Items[e.Index].ToString().TrimEnd(), lbResults.Font).Height);
