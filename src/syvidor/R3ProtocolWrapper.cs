@@ -70,8 +70,8 @@ namespace syvidor
                 string wiredInputsList = comms.ReceiveValue<string>("INPUTS?0");
                 string wirelessInputsList = comms.ReceiveValue<string>("INPUTS?1");
 
-                processInputsList(retList, wiredInputsList, R3PInputKind.Wireless);
-                processInputsList(retList, wirelessInputsList, R3PInputKind.Wired);
+                processInputsList(retList, wiredInputsList, R3PInputKind.Wired);
+                processInputsList(retList, wirelessInputsList, R3PInputKind.Wireless);
 
                 return retList;
             }
@@ -349,6 +349,8 @@ namespace syvidor
         /// </summary>
         private void doSavedTimestampsReadout(object sender, DoWorkEventArgs e)
         {
+            // Its own worker, not the field, which a later start replaces.
+            BackgroundWorker worker = (BackgroundWorker)sender;
             MemoryStream ms = new MemoryStream(256 * 1024);
             List<R3Result> rslts = new List<R3Result>();
             try
@@ -370,8 +372,8 @@ namespace syvidor
                     position += 512;
 
 
-                    this.bwReader.ReportProgress((int)Math.Round((position * 20.0 / 1024.0 / 256.0)));
-                    if (bwReader.CancellationPending)
+                    worker.ReportProgress((int)Math.Round((position * 20.0 / 1024.0 / 256.0)));
+                    if (worker.CancellationPending)
                         e.Cancel = true;
                 } while (position < 256 * 1024 && !e.Cancel);
 
@@ -411,7 +413,7 @@ namespace syvidor
                             ms2.Write(data, 0, 512);
                             ms2_position += 512;
 
-                            if (bwReader.CancellationPending)
+                            if (worker.CancellationPending)
                             {
                                 e.Cancel = true;
                                 break;
@@ -463,7 +465,7 @@ namespace syvidor
 
                         // Record parsing maps to 20–100%, based on how far into the index it has
                         // read.
-                        this.bwReader.ReportProgress((int)Math.Round((20.0 + br1.BaseStream.Position * 80.0 / br1.BaseStream.Length)));
+                        worker.ReportProgress((int)Math.Round((20.0 + br1.BaseStream.Position * 80.0 / br1.BaseStream.Length)));
                     }
 
                 }

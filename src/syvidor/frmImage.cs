@@ -30,7 +30,7 @@ namespace syvidor
             ".bmp",
             ".png"
 			};
-            // Any failure ends loading silently and keeps the images read so far.
+            // A missing folder loads nothing; a file that is no image is skipped silently.
             try
             {
                 string[] images;
@@ -45,7 +45,8 @@ namespace syvidor
                 foreach (String path2 in images)
                 {
                     // Image.FromFile keeps each file locked while its image is alive.
-                    Image img = Image.FromFile(path2);
+                    Image img;
+                    try { img = Image.FromFile(path2); } catch (Exception) { continue; }
                     string name =Path.GetFileName(path2);
                     img.Tag = name;
                     // A file named "default" before its first dot becomes the default view instead
@@ -71,7 +72,10 @@ namespace syvidor
 
         private void frmImage_FormClosing(object sender, FormClosingEventArgs e)
         {
+            pictureBox1.Image = null;
+            symbols.ForEach(s => s.Dispose());
             symbols.Clear();
+            if (defaultView != null) defaultView.Dispose();
         }
 
         //nastavi index symbolu na urceny zadanim.

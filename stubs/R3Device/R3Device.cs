@@ -149,10 +149,11 @@ namespace R3Device
 					case "PRNAME?": return "PRNAME=" + profileName;
 					case "PRINFO?": return "PRINFO=" + profile + "," + profileLimit * 1000L + "," + profileFlags;
 					case "INPUTS?":
-						int kind = int.Parse(arg);
-						var list = inputs.Where(x => x[0] == kind).ToList();
+						// INPUTS?0 lists the wired inputs (type 1), INPUTS?1 the wireless ones (type 0)
+						int type = int.Parse(arg) == 0 ? 1 : 0;
+						var list = inputs.Where(x => x[0] == type).ToList();
 						// battery in tens (10 = full) in the low nibble; wired inputs report no battery
-						return "INPUTS=" + list.Count + string.Concat(list.Select(x => "," + (kind == 0 ? 10 : 0) + "," + x[2] + "," + x[3]));
+						return "INPUTS=" + list.Count + string.Concat(list.Select(x => "," + (type == 0 ? 10 : 0) + "," + x[2] + "," + x[3]));
 					case "EDISP?": return "EDISP=" + displays;
 					case "EDDRAW?": return "EDDRAW=" + extDispDraw;
 					case "EDDRAW=": return store(arg, 0, 3, v => extDispDraw = v);

@@ -1,5 +1,6 @@
 using R3;
 using System;
+using System.Linq;
 using Xunit;
 
 namespace syvidor.Tests
@@ -38,6 +39,9 @@ namespace syvidor.Tests
             Assert.True(timer.Tick > TimeSpan.Zero);
             Assert.Equal(timer.Profile, timer.ProfileInfo.ProfileID);
             Assert.Equal(4, timer.Status.CellsState.Length);
+            timer.Profile = 1;
+            Assert.Equal(new[] { "Wired ---", "Wireless 100" }, timer.InputStatus.Select(s => s.inputKind + " " + s.batPercent));
+            timer.Profile = 0;
         }
 
         [Fact]

@@ -64,6 +64,7 @@ namespace syvidor.Tests
                 bitmap.Save(Path.Combine(folder, "Symbols", "b.bmp"), ImageFormat.Bmp);
             }
             File.WriteAllText(Path.Combine(folder, "Symbols", "notes.txt"), "not a symbol");
+            File.WriteAllText(Path.Combine(folder, "Symbols", "broken.png"), "not an image");
             string working = Environment.CurrentDirectory;
             Environment.CurrentDirectory = folder;
             try

@@ -14,21 +14,23 @@ namespace syvidor.Tests
     {
         private readonly R3ProtocolWrapper timer = R3Intf.Instance.ProtocolWrapper;
 
-        // Runs the readout as the Download button does and waits for one of its events.
-        private List<R3Result> download()
+        // Runs the readout as the Download button does, started the given number of times, and waits
+        // for the event of each start: each start but the last cancels the one before.
+        private List<R3Result> download(int starts = 1)
         {
             List<R3Result> results = null;
-            string error = null;
-            var done = new ManualResetEventSlim();
-            R3ProtocolWrapper.SavedTSReady ready = r => { results = r; done.Set(); };
-            R3ProtocolWrapper.SavedTSDownloadError failed = m => { error = m; done.Set(); };
+            var errors = new List<string>();
+            var done = new CountdownEvent(starts);
+            R3ProtocolWrapper.SavedTSReady ready = r => { results = r; done.Signal(); };
+            R3ProtocolWrapper.SavedTSDownloadError failed = m => { lock (errors) errors.Add(m); done.Signal(); };
             timer.SavedTimestampsReady += ready;
             timer.SavedTimestampsDownloadError += failed;
             var context = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(null);
             try
             {
-                timer.startReadoutSavedTimestamps();
+                for (int i = 0; i < starts; i++)
+                    timer.startReadoutSavedTimestamps();
                 Assert.True(done.Wait(30000));
             }
             finally
@@ -37,7 +39,7 @@ namespace syvidor.Tests
                 timer.SavedTimestampsReady -= ready;
                 timer.SavedTimestampsDownloadError -= failed;
             }
-            Assert.Null(error);
+            Assert.Equal(Enumerable.Repeat("Cancelled", starts - 1), errors);
             return results;
         }
 
@@ -70,6 +72,7 @@ namespace syvidor.Tests
             Assert.Equal(new[] { 0, 1 }, last.Counters);
             Assert.Equal(timer.ProfileName, last.usedProfile.name);
             Assert.StartsWith("[12] Saved ", last.ToString());
+            Assert.Equal(2, download(2).Count);
 
             timer.clearResultsMemory();
             Assert.Empty(download());
