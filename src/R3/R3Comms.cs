@@ -47,13 +47,13 @@ namespace R3
 			set
 			{
 				log.writeLine("isOnline going to " + value.ToString());
-				// Closes the port when going offline, or when it is open while the flag still says
-				// offline, before connect() opens it again.
-				if (this.serial.IsOpen && (!this._isOnline || !value))
+				// Closes an open port, before connect() opens it again when going online.
+				if (this.serial.IsOpen)
 				{
 					// turn off
 					log.writeLine("Closing virtual serial port.");
 					this.serial.Close();
+					this._isOnline = false;
 				}
 
 				// connect() rethrows on failure, so _isOnline is never set to true for a link that
@@ -111,11 +111,12 @@ namespace R3
 					log.writeLine("SendAndReceiveValue(" + data + "): writing - thread begin");
 					BackgroundWorker bw = new BackgroundWorker();
 					bw.DoWork += new DoWorkEventHandler(doSending);
-					// An empty bwr means the reply is pending. On exception doSending stores
-					// "ERROR EXCEPTION ...", which fails the reply checks below and throws.
-					bwr = "";
+					// A null bwr means the reply is pending, so an empty line ends the wait too. On
+					// exception doSending stores "ERROR EXCEPTION ...", which fails the reply checks
+					// below and throws.
+					bwr = null;
 					bw.RunWorkerAsync(data);
-					while (bwr == "")
+					while (bwr == null)
 						System.Threading.Thread.Sleep(2);
 					string s = bwr;
 					xlock = false;
@@ -263,7 +264,10 @@ namespace R3
 					serial.Open();
 				}
 				else
+				{
 					fd.Close();
+					throw new Exception("Could not get the COM port of the USB device.");
+				}
 			}
 			catch (Exception e)
 			{

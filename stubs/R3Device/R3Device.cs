@@ -124,6 +124,9 @@ namespace R3Device
 
 		public string Answer(string line)
 		{
+			// a blank line gets a blank line back
+			if (line == "")
+				return "";
 			if (!line.StartsWith("#"))
 				return "ERROR not a request: " + line;
 			string request = line.Substring(1);

@@ -1,6 +1,7 @@
 using R3;
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace syvidor.Tests
@@ -60,6 +61,9 @@ namespace syvidor.Tests
         {
             var ex = Assert.Throws<Exception>(() => timer.Profile = 9);
             Assert.StartsWith("R3 Protocol Error", ex.Message);
+            var blank = Task.Run(() => Assert.Throws<Exception>(() => R3Intf.Instance.comms.Send("")));
+            Assert.True(blank.Wait(5000));
+            Assert.StartsWith("R3 Protocol Error", blank.Result.Message);
             Assert.Equal(0, timer.Profile);
         }
 
