@@ -57,13 +57,13 @@ namespace syvidor.Tests
         }
 
         [Fact]
-        public void RefusedValueThrowsTheProtocolError()
+        public async Task RefusedValueThrowsTheProtocolError()
         {
             var ex = Assert.Throws<Exception>(() => timer.Profile = 9);
             Assert.StartsWith("R3 Protocol Error", ex.Message);
             var blank = Task.Run(() => Assert.Throws<Exception>(() => R3Intf.Instance.comms.Send("")));
-            Assert.True(blank.Wait(5000));
-            Assert.StartsWith("R3 Protocol Error", blank.Result.Message);
+            Assert.Same(blank, await Task.WhenAny(blank, Task.Delay(5000)));
+            Assert.StartsWith("R3 Protocol Error", (await blank).Message);
             Assert.Equal(0, timer.Profile);
         }
 
