@@ -162,7 +162,7 @@ namespace syvidor
             if (br.ReadByte() != CFG_MAGIC)
                 throw new Exception("Config CFG_MAGIC is not correct.");
             this.config = new r3Config();
-            this.config.name = br.ReadPaddedString(16);
+            this.config.name = br.ReadPaddedString(MAX_NAME_LEN);
             this.config.channel = br.ReadByte();
             this.config.profile = br.ReadByte();
             this.config.rid = br.ReadUInt16();
@@ -194,7 +194,7 @@ namespace syvidor
             for (int q = 0; q < profilesCount; q++)
             {
                 r3Profile r3pr = new r3Profile();
-                r3pr.name = br.ReadPaddedString(16);
+                r3pr.name = br.ReadPaddedString(MAX_NAME_LEN);
                 int pr_icount = br.ReadByte();
                 int pr_eflags = br.ReadByte();
                 int pr_display = br.ReadByte();
@@ -204,10 +204,9 @@ namespace syvidor
                 r3pr.extdmode = br.ReadByte();
                 br.ReadBytes(8); //reserved
                 r3pr.limit = pr_limit;
-                // Bit 0x80 is EFLAG_SPECIAL and 0x01 is EFLAG_COUNTDOWN; other flag bits are
-                // dropped on read and written back as zero.
-                r3pr.special = (pr_eflags & 0x80) > 0;
-                r3pr.countdown = (pr_eflags & 0x01) > 0;
+                // Other flag bits are dropped on read and written back as zero.
+                r3pr.special = (pr_eflags & EFLAG_SPECIAL) > 0;
+                r3pr.countdown = (pr_eflags & EFLAG_COUNTDOWN) > 0;
                 r3pr.dispdec = (pr_display & 0x03);
                 r3pr.display = (pr_display >> 2);
 
@@ -222,8 +221,8 @@ namespace syvidor
             foreach (r3Profile r3pr in this.profile)
             {
                 int pr_eflags = 0;
-                pr_eflags |= r3pr.special ? 0x80 : 0;
-                pr_eflags |= r3pr.countdown ? 0x01 : 0;
+                pr_eflags |= r3pr.special ? EFLAG_SPECIAL : 0;
+                pr_eflags |= r3pr.countdown ? EFLAG_COUNTDOWN : 0;
                 bw.WritePaddedString(r3pr.name, MAX_NAME_LEN);
                 bw.Write((byte)r3pr.input.Count);
                 bw.Write((byte)pr_eflags);
