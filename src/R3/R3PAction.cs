@@ -203,7 +203,7 @@ namespace R3
 		{
 			// Bit 0 is the start flag and bits 8–15 hold the reset seconds. For example, true with
 			// 10 s gives 1 + 2560 = 2561.
-			return (uint)(((this.StartOnlyFromReady ? 1 : 0)) + (int)(256 * ((int)TimeUntilAutoReset.TotalSeconds & 255)));
+			return (uint)((this.StartOnlyFromReady ? 1 : 0) + 256 * ((int)TimeUntilAutoReset.TotalSeconds & 255));
 		}
 
 		public R3PStartStop(uint parameter)
@@ -403,10 +403,10 @@ namespace R3
 		public R3PBuzzerStart(uint parameter)
 		{
 			// Reverses getParameter: a low byte of 0 means random time.
-			this.RandomTime = ((int)(parameter & 255) <= 0);
+			this.RandomTime = (parameter & 255) == 0;
 			// Clamped to at least 1 because the setter rejects 0.
 			this.NoOfBeeps = Math.Max(1, (int)parameter & 255);
-			this.StartOnlyFromReady = (int)(parameter & 256) > 0;
+			this.StartOnlyFromReady = (parameter & 256) > 0;
 		}
 	}
 	#endregion

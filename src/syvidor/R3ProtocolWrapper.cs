@@ -236,7 +236,7 @@ namespace syvidor
                         var data = Convert.FromBase64String(retString);
                         ms.Write(data, 0, 512);
                         position += 512;
-                    } while (position < 4095);
+                    } while (position < 4096);
                     return ms.ToArray();
                 }
             }
@@ -252,7 +252,7 @@ namespace syvidor
                 do {
                     var chunkToSend = value.Skip(position).Take(Math.Min(512, value.Length - position)).ToArray();
 
-                    comms.SendValueBase64("EEWRITE", (position).ToString() + "," + chunkToSend.Length.ToString(), chunkToSend, 15000);
+                    comms.SendValueBase64("EEWRITE", position.ToString() + "," + chunkToSend.Length.ToString(), chunkToSend, 15000);
 
                     Log("Eeprom write..."+position.ToString());
 
@@ -372,7 +372,7 @@ namespace syvidor
                     position += 512;
 
 
-                    worker.ReportProgress((int)Math.Round((position * 20.0 / 1024.0 / 256.0)));
+                    worker.ReportProgress((int)Math.Round(position * 20.0 / 1024.0 / 256.0));
                     if (worker.CancellationPending)
                         e.Cancel = true;
                 } while (position < 256 * 1024 && !e.Cancel);
@@ -465,7 +465,7 @@ namespace syvidor
 
                         // Record parsing maps to 20–100%, based on how far into the index it has
                         // read.
-                        worker.ReportProgress((int)Math.Round((20.0 + br1.BaseStream.Position * 80.0 / br1.BaseStream.Length)));
+                        worker.ReportProgress((int)Math.Round(20.0 + br1.BaseStream.Position * 80.0 / br1.BaseStream.Length));
                     }
 
                 }

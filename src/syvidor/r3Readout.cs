@@ -19,7 +19,7 @@ namespace syvidor
         /// </summary>
         public R3PCellsState(char c)
         {
-            int cell = (int)c - 'A';
+            int cell = c - 'A';
             this.sensorActive = (cell & 1) > 0;
             this.batteryLow = (cell & 2) > 0;
             this.noSignal = (cell & 4) > 0;
@@ -129,15 +129,14 @@ namespace syvidor
         public String getGateDescription()
         {
            
-            // Only GateID 6 and 7 are increments, and 38 and 39 are decrements; the letter form
-            // keeps them next to the gate letter scheme.
-            if (65 + GateID == 71)
+            // Only GateID 6 and 7 are increments, and 38 and 39 are decrements.
+            if (GateID == 6)
                 return "Inc Counter 1";
-            if (65 + GateID == 72)
+            if (GateID == 7)
                 return "Inc Counter 2";
-            if (65 + GateID == 103)
+            if (GateID == 38)
                 return "Dec Counter 1";
-            if (65 + GateID == 104)
+            if (GateID == 39)
                 return "Dec Counter 2";
             return "Gate " + (char)(65 + GateID) + " Lane " + LaneID;
         }
