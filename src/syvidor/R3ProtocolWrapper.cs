@@ -85,19 +85,19 @@ namespace syvidor
         /// split fields. A non-numeric field throws FormatException, and too few fields throw
         /// IndexOutOfRangeException.
         /// </summary>
-        private static void processInputsList(List<R3PInputStatus> list, string listWired, R3PInputKind ik)
+        private static void processInputsList(List<R3PInputStatus> list, string inputsList, R3PInputKind ik)
         {
             // 1,3,0,0, = functions X (CIN,Link,Used,Reserved)
             // 3,1,1,1,2,1,1,7,0,0 = inputs entries X
-            var itemsWired = listWired.Split(',', ';');
-            int countWired = int.Parse(itemsWired[0]);
-            for (int i = 0; i < countWired; i++)
+            var items = inputsList.Split(',', ';');
+            int count = int.Parse(items[0]);
+            for (int i = 0; i < count; i++)
             {
                 R3PInputStatus s = new R3PInputStatus(
                         ik,
-                        int.Parse(itemsWired[1 + i * 3]),
-                        int.Parse(itemsWired[2 + i * 3]),
-                        uint.Parse(itemsWired[3 + i * 3]),
+                        int.Parse(items[1 + i * 3]),
+                        int.Parse(items[2 + i * 3]),
+                        uint.Parse(items[3 + i * 3]),
                         i + 1
                     );
 
